@@ -20,15 +20,8 @@ foreach (var arg in args)
         "speed" => () => server.Speed = float.Parse(value),
         "loop" => () => server.SetLoopedOption = Enum.Parse<EvvavoAudio.SetLoopedOptions>(value),
         "mute" => () => server.IsMuted = bool.Parse(value),
-        "despawn" => network.Despawn,
-        _ => null
+        "despawn" => network.Despawn
     };
-    if (apply == null)
-    {
-        Console.WriteLine($"{arg}: unknown argument");
-        continue;
-    }
-
     apply();
     server.gameObject.SendMessage("FixedUpdate");
     Console.WriteLine($"{arg}: playing={client.IsPlaying()} paused={client.IsPaused()} muted={client.IsMuted} " +

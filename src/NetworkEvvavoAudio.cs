@@ -36,6 +36,9 @@ namespace Evvavo.Types.EvvavoAudio_5224d1b14af24efa86f01b8fcc1065c3
             }
             else
             {
+                _targetBehaviour.SetLoopedOption = SetLoopedOption.Value;
+                _targetBehaviour.Volume = Volume.Value;
+                _targetBehaviour.Speed = Speed.Value;
                 SetLoopedOption.OnValueChanged += OnSetLoopedOptionChanged;
                 Volume.OnValueChanged += OnVolumeChanged;
                 Speed.OnValueChanged += OnSpeedChanged;

@@ -15,15 +15,19 @@ public class NetworkEvvavoAudioTests
         return gameObject.AddComponent<EvvavoAudio>();
     }
 
-    public NetworkEvvavoAudioTests() => _server.GetComponent<NetworkEvvavoAudio>().Spawn(_client.GetComponent<NetworkEvvavoAudio>());
+    public NetworkEvvavoAudioTests()
+    {
+        _server.Volume = 0.25f;
+        _server.Speed = 2f;
+        _server.GetComponent<NetworkEvvavoAudio>().Spawn(_client.GetComponent<NetworkEvvavoAudio>());
+    }
 
     void Step() => _server.gameObject.SendMessage("FixedUpdate");
 
     [Fact]
     public void SpawnSeedsTheVariablesFromTheServer()
     {
-        var client = _client.GetComponent<NetworkEvvavoAudio>();
-        Assert.Equal((EvvavoAudio.SetLoopedOptions.NotLooped, 1f, 1f), (client.SetLoopedOption.Value, client.Volume.Value, client.Speed.Value));
+        Assert.Equal((EvvavoAudio.SetLoopedOptions.NotLooped, 0.25f, 2f), (_client.SetLoopedOption, _client.Volume, _client.Speed));
     }
 
     [Fact]
@@ -80,6 +84,6 @@ public class NetworkEvvavoAudioTests
         _server.GetComponent<NetworkEvvavoAudio>().Despawn();
         _server.Volume = 0.5f;
         Step();
-        Assert.Equal(1f, _client.Volume);
+        Assert.Equal(0.25f, _client.Volume);
     }
 }
